@@ -110,6 +110,7 @@ namespace RevitCadifier
                                 xmlReader.GetAttribute("UserNotes")));
                     }
                 }
+                xmlReader.Close();
 
                 List<string> paths = new List<string>() { "*ALL*", "*ASSIGNED*" };
                 foreach (RevitCommand cmd in allCommands)
@@ -174,7 +175,7 @@ namespace RevitCadifier
                         displayCommands.Add(command);
                 }
                 else if (command.getXML(false).ToUpper().Contains(tbxFilter.Text.Trim().ToUpper())
-                    && command.Paths.Contains(path))
+                    && command.Paths.Any(p => p.Trim() == path))
                 {
                     displayCommands.Add(command);
                 }
@@ -321,6 +322,7 @@ namespace RevitCadifier
                                 xmlReader.GetAttribute("UserNotes")));
                     }
                 }
+                xmlReader.Close();
 
 
                 List<RevitCommand> existing = allCommands.ToList();
@@ -354,6 +356,7 @@ namespace RevitCadifier
                 PathFilters.Clear();
                 foreach (string path in paths)
                     PathFilters.Add(path);
+                cmbPaths.SelectedItem = "*ALL*";
             }
 
         }
