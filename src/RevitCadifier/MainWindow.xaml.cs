@@ -218,16 +218,16 @@ namespace RevitCadifier
         private void tbxAssignment_KeyDown(object sender, KeyEventArgs e)
         {
             RevitCommand command = tbxAssignment.DataContext as RevitCommand;
-            string _charString = "";
+            string modifiers = "";
             bool ctrl = e.KeyboardDevice.IsKeyDown(Key.LeftCtrl) || e.KeyboardDevice.IsKeyDown(Key.RightCtrl);
             bool alt = e.KeyboardDevice.IsKeyDown(Key.LeftAlt) || e.KeyboardDevice.IsKeyDown(Key.RightAlt);
             bool shift = e.KeyboardDevice.IsKeyDown(Key.LeftShift) || e.KeyboardDevice.IsKeyDown(Key.RightShift);
 
-            if (ctrl) _charString += "Ctrl+";
-            if (alt) _charString += "Alt+";
-            if (shift) _charString += "Shift+";
+            if (ctrl) modifiers += "Ctrl+";
+            if (alt) modifiers += "Alt+";
+            if (shift) modifiers += "Shift+";
 
-            if (_charString != "") command.Shortcuts = _charString;
+            if (modifiers != "") command.Shortcuts = modifiers;
             else
             {
                 string key = e.Key.ToString();
@@ -293,7 +293,7 @@ namespace RevitCadifier
 
             if (dlg.ShowDialog() == true)
             {
-                List<RevitCommand> options = new List<RevitCommand>();
+                List<RevitCommand> imported = new List<RevitCommand>();
                 XmlTextReader xmlReader = new XmlTextReader(dlg.FileName);
                 xmlReader.DtdProcessing = DtdProcessing.Ignore;
                 xmlReader.XmlResolver = null;
@@ -306,7 +306,7 @@ namespace RevitCadifier
                         {
                             List<string> keys = sc.Split('#').Where(p => !p.EndsWith(@"¥")).ToList();
                             foreach (string key in keys)
-                                options.Add(new RevitCommand(
+                                imported.Add(new RevitCommand(
                                     xmlReader.GetAttribute("CommandName"),
                                     xmlReader.GetAttribute("CommandId").Replace("\n", "&#xA;"),
                                     xmlReader.GetAttribute("Paths"),
@@ -314,7 +314,7 @@ namespace RevitCadifier
                                     xmlReader.GetAttribute("UserNotes")));
                         }
                         else if (sc == null || !sc.EndsWith(@"¥"))
-                            options.Add(new RevitCommand(
+                            imported.Add(new RevitCommand(
                                 xmlReader.GetAttribute("CommandName"),
                                 xmlReader.GetAttribute("CommandId").Replace("\n", "&#xA;"),
                                 xmlReader.GetAttribute("Paths"),
@@ -326,18 +326,18 @@ namespace RevitCadifier
 
 
                 List<RevitCommand> existing = allCommands.ToList();
-                var news = options.Where(p => existing.Find(q => q.CommandId == p.CommandId) == null).ToList();
-                foreach (RevitCommand cmd in news)
+                var newCommands = imported.Where(p => existing.Find(q => q.CommandId == p.CommandId) == null).ToList();
+                foreach (RevitCommand cmd in newCommands)
                 {
                     allCommands.Add(cmd);
                     existing.Add(cmd);
                 }
 
-                options = options.Where(p => p.Shortcuts != "").ToList();
-                foreach (RevitCommand cmd in options)
+                imported = imported.Where(p => p.Shortcuts != "").ToList();
+                foreach (RevitCommand cmd in imported)
                 {
-                    var shortcuts = existing.Where(p => p.Shortcuts == cmd.Shortcuts).ToList();
-                    if (shortcuts != null && shortcuts.Find(p => p.CommandId == cmd.CommandId) == null)
+                    var sameShortcut = existing.Where(p => p.Shortcuts == cmd.Shortcuts).ToList();
+                    if (sameShortcut != null && sameShortcut.Find(p => p.CommandId == cmd.CommandId) == null)
                     {
                         existing.Add(cmd);
                         allCommands.Add(cmd);
