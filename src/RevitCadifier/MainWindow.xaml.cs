@@ -337,7 +337,7 @@ namespace RevitCadifier
                 foreach (RevitCommand cmd in imported)
                 {
                     var sameShortcut = existing.Where(p => p.Shortcuts == cmd.Shortcuts).ToList();
-                    if (sameShortcut != null && sameShortcut.Find(p => p.CommandId == cmd.CommandId) == null)
+                    if (sameShortcut.Find(p => p.CommandId == cmd.CommandId) == null)
                     {
                         existing.Add(cmd);
                         allCommands.Add(cmd);
@@ -454,7 +454,7 @@ namespace RevitCadifier
 
         string[] KeyValues0 = new string[] { "A", "S", "D", "F" };
 
-        string[] KeyValues1 = new string[] { "W", "E", "E", "R", "T", "G", "X", "C", "V" };
+        string[] KeyValues1 = new string[] { "W", "E", "R", "T", "G", "X", "C", "V" };
 
         string[] KeyValues2 = new string[] { "Q", "Z", "B", "H", "Y", "`", "1", "2", "3", "Fn1", "Fn2", "Fn3", "Fn4", "Fn5", "Ctrl", "Shift" };
 
@@ -484,7 +484,7 @@ namespace RevitCadifier
                     if (keyValues.Count > 1) charSum += 50;
                     sentLength = keys.Length - keyValues.Count;
                     foreach (string key in keyValues)
-                        singleKeys.AddRange(key.ToCharArray().Select(c => c.ToString() ?? ""));
+                        singleKeys.AddRange(key.ToCharArray().Select(c => c.ToString()));
                 }
                 else if (KeyValues2.Contains(keys[0]) || KeyValues3.Contains(keys[0]))
                 {
@@ -493,7 +493,7 @@ namespace RevitCadifier
                 }
                 else
                 {
-                    singleKeys.AddRange(keys[0].ToCharArray().Select(c => c.ToString() ?? ""));
+                    singleKeys.AddRange(keys[0].ToCharArray().Select(c => c.ToString()));
                 }
 
                 for (int i = 0; i < singleKeys.Count; i++)
